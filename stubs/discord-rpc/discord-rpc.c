@@ -14,7 +14,7 @@ typedef struct Button
     const char* url;
 } Button;
 
-/* Поле в поле как DiscordRpc.RichPresence */
+/* Поле за полем, как DiscordRpc.RichPresence */
 typedef struct RichPresence
 {
     const char* state;

@@ -48,7 +48,7 @@ namespace Launcher
 
         private bool IsNewerVersion(string latestVersion, string currentVersion)
         {
-            return string.Compare(latestVersion, currentVersion) > 0;
+            return new Version(latestVersion) > new Version(currentVersion);
         }
 
         private void ShowUpdateNotification(string latestVersion)

@@ -130,6 +130,12 @@ namespace Launcher
                 if (System.IO.File.Exists(rustPath))
                 {
                     rustProcess = Process.Start(rustPath);
+                    rustProcess.EnableRaisingEvents = true;
+                    rustProcess.Exited += (s, args) => Dispatcher.Invoke(() =>
+                    {
+                        isGameRunning = false; // Игра закрыта, её можно запустить снова
+                        UpdateStartButtonText();
+                    });
                     isGameRunning = true; // Обновляем состояние
                     UpdateStartButtonText(); // Обновляем текст кнопки
                     UpdatePresence("Играет в Rust ", "Присоединяйтесь к игре!");
